@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.Windows.Navigation;
 
-using AppClassLibrary;
 
 using System.Web;
 using System.Threading;
