@@ -27,6 +27,7 @@ namespace AllInOneVideoFramework
                 {
                     BuildLocalCache();
                 }
+                UpdateLocalXMLData();
             }
             else
             {
