@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Diagnostics;
+using AllInOneVideoFramework;
 
 namespace VideoBrowser
 {

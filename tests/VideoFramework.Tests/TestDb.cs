@@ -12,6 +12,9 @@ namespace VideoFramework.Tests
         /// <summary>The folder exactly as AllInOneVideoFramework.VideoDataSource builds it.</summary>
         public static readonly string AllInOneDir = AppDomain.CurrentDomain.BaseDirectory + "XMLDB";
 
+        /// <summary>The folder as VideoSource.VideoDataSource builds it.</summary>
+        public static readonly string VideoSourceDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XMLDB");
+
         public static string Video(string title, string description, string url, params string[] tags)
         {
             return "<Video><Title>" + title + "</Title><Description>" + description + "</Description><URL>" + url
