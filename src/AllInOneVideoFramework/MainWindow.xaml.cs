@@ -25,6 +25,11 @@ namespace AllInOneVideoFramework
             InitializeComponent();
 
             vs = new VideoDataSource();
+            if (vs.DownloadError != null)
+            {
+                // Shown once the window is up, so that the closing splash screen does not take it along.
+                Loaded += delegate { MessageBox.Show(this, "The video lists could not be downloaded: " + vs.DownloadError.Message, Title); };
+            }
             
             TabItemAll.Content = new SearchResult(TabItemAll,vs,"ALL");
             // This one window-level handler receives CloseTabEvent from every closable tab, so

@@ -19,6 +19,11 @@ namespace AllInOneVideoFramework
 
         DirectoryInfo basedir = new DirectoryInfo((AppDomain.CurrentDomain.BaseDirectory) + "XMLDB");
 
+        /// <summary>
+        /// Why the first download of the video lists failed, or null.
+        /// </summary>
+        public Exception DownloadError { get; private set; }
+
         public VideoDataSource()
         {
             if (basedir.Exists && basedir.GetFiles("DB*.xml", SearchOption.AllDirectories).Count() > 0)
@@ -108,31 +113,38 @@ namespace AllInOneVideoFramework
                 }
                 else //2 if not connect the remote site to download xml databases and cache it in the local
                 {
-                    WebClient client = new WebClient();
-                    client.Proxy.Credentials = WebRequest.GetSystemWebProxy().Credentials;
-                    if (!basedir.Exists) Directory.CreateDirectory(basedir.ToString());
-                    basedir.Refresh();
-
-                    //DownLoad Record list
-                    string indexURL = GetIndexURL(client);
-                    //download the index of the xmls
-                    if (!string.IsNullOrEmpty(indexURL))
+                    using (WebClient client = new WebClient())
                     {
-                        client.DownloadFile(indexURL, basedir.FullName + "/" + "Index.xml");
-                        XDocument indexdoc = XDocument.Load(basedir.FullName + "\\" + "Index.xml");
-                        foreach (XElement record in indexdoc.Descendants("XML"))
+                        client.Proxy.Credentials = WebRequest.GetSystemWebProxy().Credentials;
+                        if (!basedir.Exists) Directory.CreateDirectory(basedir.ToString());
+                        basedir.Refresh();
+
+                        //DownLoad Record list
+                        string indexURL = GetIndexURL(client);
+                        //download the index of the xmls
+                        if (!string.IsNullOrEmpty(indexURL))
                         {
-                            string file = record.Element("File").Value.ToString();
-                            string url = record.Element("URL").Value.ToString();
-                            string target = GetPathInBaseDir(file);
-                            if (target == null) continue;
-                            client.DownloadFile(url, target);
+                            client.DownloadFile(indexURL, basedir.FullName + "/" + "Index.xml");
+                            XDocument indexdoc = XDocument.Load(basedir.FullName + "\\" + "Index.xml");
+                            foreach (XElement record in indexdoc.Descendants("XML"))
+                            {
+                                string file = record.Element("File").Value.ToString();
+                                string url = record.Element("URL").Value.ToString();
+                                string target = GetPathInBaseDir(file);
+                                if (target == null) continue;
+                                client.DownloadFile(url, target);
+                            }
+                        }
+                        else
+                        {
+                            DownloadError = new WebException("The index URL was not found on the video site.");
                         }
                     }
                 }
             }
-            catch (System.Exception )
+            catch (System.Exception ex)
             { 
+                DownloadError = ex;
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using AllInOneVideoFramework;
 using Xunit;
 
@@ -9,9 +10,12 @@ namespace VideoFramework.Tests
     public class VideoDataSourceTests : IDisposable
     {
         static readonly string Dir = TestDb.AllInOneDir;
+        readonly IWebProxy oldProxy = WebRequest.DefaultWebProxy;
 
         public VideoDataSourceTests()
         {
+            // No video site: the update check fails at once on a closed port of this machine.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
             TestDb.Clear(Dir);
             TestDb.Write(Dir, "DB1.xml",
                 TestDb.Video("Learning WPF", "Styles   and templates", "http://videos.example/wpf", "xaml"),
@@ -23,6 +27,7 @@ namespace VideoFramework.Tests
 
         public void Dispose()
         {
+            WebRequest.DefaultWebProxy = oldProxy;
             TestDb.Clear(Dir);
         }
 
