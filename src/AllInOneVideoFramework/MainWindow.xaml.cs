@@ -65,7 +65,7 @@ namespace AllInOneVideoFramework
 
         private void buttonsearch_Click(object sender, RoutedEventArgs e)
         {
-            string keyword = textsearch.Text.ToString().Trim();
+            string keyword = textsearch.Text.Trim();
             // The lowercased form is used only as the dictionary key. The search and tab use the
             // original-case keyword.
             string keywordlowercase = textsearch.Text.ToLowerInvariant().Trim();

@@ -25,21 +25,21 @@ namespace AllInOneVideoFramework
         public string Keyword
         {
             get { return _Keyword; }
-            set { _Keyword = value; ; }
+            set { _Keyword = value; }
         }
 
         private Queue<VideoItem> _Videos;
         public Queue<VideoItem> Videos
         {
             get { return _Videos; }
-            set { _Videos = value; ; }
+            set { _Videos = value; }
         }
 
         private string _Header;
         public string Header
         {
             get { return _Header; }
-            set { _Header = value; ; }
+            set { _Header = value; }
         }
     }
 }

@@ -17,7 +17,7 @@ namespace AllInOneVideoFramework
         XDocument xdoc = null;
 
 
-        DirectoryInfo basedir = new DirectoryInfo((AppDomain.CurrentDomain.BaseDirectory) + "XMLDB");
+        DirectoryInfo basedir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory + "XMLDB");
 
         /// <summary>
         /// Why the first download of the video lists failed, or null.
@@ -128,8 +128,8 @@ namespace AllInOneVideoFramework
                             XDocument indexdoc = XDocument.Load(basedir.FullName + "\\" + "Index.xml");
                             foreach (XElement record in indexdoc.Descendants("XML"))
                             {
-                                string file = record.Element("File").Value.ToString();
-                                string url = record.Element("URL").Value.ToString();
+                                string file = record.Element("File").Value;
+                                string url = record.Element("URL").Value;
                                 string target = GetPathInBaseDir(file);
                                 if (target == null) continue;
                                 client.DownloadFile(url, target);
@@ -181,14 +181,14 @@ namespace AllInOneVideoFramework
                     {
                         foreach (XElement indexrecord in newindexdoc.Descendants("XML"))
                         {
-                            string newupdatedate = indexrecord.Element("File").Attribute("UpdateDate").Value.ToString();
-                            string newfile = indexrecord.Element("File").Value.ToString();
-                            string newurl = indexrecord.Element("URL").Value.ToString();
+                            string newupdatedate = indexrecord.Element("File").Attribute("UpdateDate").Value;
+                            string newfile = indexrecord.Element("File").Value;
+                            string newurl = indexrecord.Element("URL").Value;
                             bool isNewIndex = true;
                             foreach (XElement oldindexrecord in oldindexdoc.Descendants("XML"))
                             {
-                                string oldupdatedate = oldindexrecord.Element("File").Attribute("UpdateDate").Value.ToString();
-                                string oldfile = oldindexrecord.Element("File").Value.ToString();
+                                string oldupdatedate = oldindexrecord.Element("File").Attribute("UpdateDate").Value;
+                                string oldfile = oldindexrecord.Element("File").Value;
 
                                 if (newfile == oldfile)
                                 {

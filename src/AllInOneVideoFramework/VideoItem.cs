@@ -47,7 +47,7 @@ namespace AllInOneVideoFramework
                 string tagsList = "Tags : ";
                 foreach (var item in TagList)
 	            {
-                    tagsList = tagsList + item + (",");
+                    tagsList = tagsList + item + ",";
                 }
                 tagsList = tagsList.TrimEnd(',');
                 return tagsList;

@@ -65,7 +65,7 @@ namespace VideoBrowser
         private void buttonsearch_Click(object sender, RoutedEventArgs e)
         {
 
-            string keyword = textsearch.Text.ToString().Trim();
+            string keyword = textsearch.Text.Trim();
             // The case-folded text is only the dictionary key. The header keeps the typed case.
             string searchname = textsearch.Text.ToLowerInvariant().Trim();
             

@@ -27,16 +27,15 @@ namespace VideoBrowser
             InitializeComponent();
             _keyword = keyword;
 
-            VideoDataSource v = vs;
-            ObservableCollection<VideoItem> videos = v.GetVedioItemList(_keyword.Trim());
+            ObservableCollection<VideoItem> videos = vs.GetVedioItemList(_keyword.Trim());
 
             if (videos.Count > 0)
             {
                 //record is found
                 VideoList.Visibility = Visibility.Visible;
-                VideoList.ItemsSource = (System.Collections.IEnumerable)videos;
+                VideoList.ItemsSource = videos;
                 // For example, "cats" with 3 hits gives the header "cats(3)".
-                theTabItem.Header = keyword + "(" + (System.String)(videos.Count + "") + ")";
+                theTabItem.Header = keyword + "(" + videos.Count + ")";
 
             }
             else

@@ -44,14 +44,14 @@ namespace VideoSource
             get
             {
                 string s = "Tags : ";
-                foreach (string tag in (this.TagList))
+                foreach (string tag in this.TagList)
                 {
 
                     s += tag + ",";
                 }
 
                 // TrimEnd strips every trailing comma, including any that end the last tag itself.
-                s=s.TrimEnd(new char[1] { ',' });
+                s=s.TrimEnd(',');
                 return s;
             }
         }
