@@ -7,13 +7,9 @@ namespace AllInOneVideoFramework
         private string _Title;
         private string _Url;
         private string _ThumbURL;
-        private List<string> _Tags;
+        private List<string> _TagList;
         private string _Description;
 
-        /// <summary>
-        /// Example: tags "a" and "b" give "Tags : a,b". With no tags the result is "Tags : ",
-        /// because only trailing commas are trimmed.
-        /// </summary>
         public string Title
         {
             get { return _Title; }
@@ -34,13 +30,14 @@ namespace AllInOneVideoFramework
 
         public List<string> TagList
         {
-            get { return _Tags; }
-            set { _Tags = value; }
+            get { return _TagList; }
+            set { _TagList = value; }
         }
 
         /// <summary>
         /// This is read-only display text built from TagList, so changes to TagList show up on the
-        /// next read.
+        /// next read. Example: tags "a" and "b" give "Tags : a,b". With no tags the result is
+        /// "Tags : ", because only trailing commas are trimmed.
         /// </summary>
         public string Tags {
             get {
